@@ -12,8 +12,8 @@ namespace HostFileChangerEnhanced
         //Returns Null or empty if Not Found
         private const string hostsFileLocation = @"C:\Windows\System32\drivers\etc\hosts";
         /// <summary>
-        /// Returns the first token of the first line that contains domainName anywhere, or null
-        /// when the name appears nowhere in the file.
+        /// Returns the first token of the first line that lists domainName as a host name, or null
+        /// when no line does.
         /// </summary>
         public static string GetSiteIP(string domainName)
         {
@@ -43,29 +43,27 @@ namespace HostFileChangerEnhanced
         private static string[] GetHostsFilePartsWhichContainsDomainName(string domainName)
         {
             string hostsContents = File.ReadAllText(hostsFileLocation);
-            // This is a plain substring test, so a name that only occurs inside a longer name or a
-            // comment still counts as found.
-            int hostsContentIndex = hostsContents.IndexOf(domainName);
-            if (hostsContentIndex < 0) 
+            // Splitting on '\n' alone leaves any '\r' from CRLF endings at the end of each
+            // part, and the parts are written back with it.
+            string[] hostsFileParts = hostsContents.Split('\n');
+            if (GetDomainLineNumber(hostsFileParts, domainName) == hostsFileParts.Length) 
             {
                 return null;
             } else {
-                // Splitting on '\n' alone leaves any '\r' from CRLF endings at the end of each
-                // part, and the parts are written back with it.
-                return hostsContents.Split('\n'); 
+                return hostsFileParts; 
             }
         }
 
         /// <summary>
-        /// Index of the first part containing domainName; equals the part count if none matches,
-        /// but callers only get here after the substring check succeeded.
+        /// Index of the first part listing domainName as a host name; equals the part count if none
+        /// matches.
         /// </summary>
         private static int GetDomainLineNumber(string[] hostsFileParts, string domainName)
         {
             int currentLineNumber = 0;
             foreach (string hostsFileLine in hostsFileParts)
             {
-                if (hostsFileLine.Contains(domainName))
+                if (IsDomainInHostsFileLine(hostsFileLine, domainName))
                 {
                     break;
                 }
@@ -76,6 +74,15 @@ namespace HostFileChangerEnhanced
                 }
             }
             return currentLineNumber;
+        }
+
+        /// <summary>
+        /// A line holds domainName only as one of its whole host names before any '#'.
+        /// </summary>
+        private static bool IsDomainInHostsFileLine(string hostsFileLine, string domainName)
+        {
+            string[] lineParts = hostsFileLine.Split('#')[0].Split(new char[] { ' ', '\t', '\r' }, StringSplitOptions.RemoveEmptyEntries);
+            return Array.IndexOf(lineParts, domainName) > 0;
         }
 
         private static string GetDomainIpFromHostFileLine(string[] hostsFileParts, int lineNumber)
@@ -93,12 +100,12 @@ namespace HostFileChangerEnhanced
         {
             string[] hostsFileParts = GetHostsFilePartsWhichContainsDomainName(domainName);
 
-            // With no match, append a new line; the leading "\n" keeps it off the last existing
-            // line.
+            // With no match, append a new line, unless removing; the leading "\n" keeps it off the
+            // last existing line.
             if (hostsFileParts == null)
             {
                 //if domainName is not found in hosts file, then just add new entry to end of file with the form "ip domainname".
-                File.AppendAllText(hostsFileLocation, "\n" + ipAdressToChangeTo + "\t" + domainName);
+                if (ipAdressToChangeTo != null) { File.AppendAllText(hostsFileLocation, "\n" + ipAdressToChangeTo + "\t" + domainName); }
             }
             else
             {

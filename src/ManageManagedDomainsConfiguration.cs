@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.IO;
 
@@ -103,16 +104,13 @@ namespace HostFileChangerEnhanced
         }
 
         /// <summary>
-        /// Expects list text like "a.example - Dev": " - " becomes "-", and the parts before and
-        /// after the first remaining "-" are taken as domain and alternative name.
+        /// Expects list text like "a.example - Dev": the parts before and after the first " - " are
+        /// taken as domain and alternative name.
         /// </summary>
         public static void RemoveDomainSetting(string listBoxView)
         {
-            // remove Spaces which the listview requires because AlternativeNames can contain "-".
-            string listBoxFormated = listBoxView.Replace(" - ", "-"); 
-
-            // Split the string using the "-" of the listview.
-            string[] splitDomain = listBoxFormated.Split('-');
+            // Split the string only at the first " - " of the listview, because names can contain "-".
+            string[] splitDomain = listBoxView.Split(new string[] { " - " }, 2, StringSplitOptions.None);
             string domainName = splitDomain[0];
             string domainAltName = splitDomain[1];
 
