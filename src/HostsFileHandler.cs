@@ -22,9 +22,7 @@ namespace HostFileChangerEnhanced
 
             int domainLineNumber = GetDomainLineNumber(hostsFileParts, domainName);
 
-            string ipString = GetDomainIpFromHostFileLine(hostsFileParts, domainLineNumber);
-
-            return ipString;
+            return GetDomainIpFromHostFileLine(hostsFileParts, domainLineNumber);
         }
 
         public static bool IsSiteInHostsFile(string domainName)
