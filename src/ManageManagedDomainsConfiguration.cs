@@ -115,8 +115,8 @@ namespace HostFileChangerEnhanced
             string domainAltName = splitDomain[1];
 
             // Remove the alternate name row.
-            HostFileManagedDomains.domainOptionsRow domainRow = managedDomainsData.domainOptions.FindByc_DomainNamec_AlternateName(domainName, domainAltName);
-            if (domainRow != null) { managedDomainsData.domainOptions.Rows.Remove(domainRow); }
+            HostFileManagedDomains.domainOptionsRow domainOptionRow = managedDomainsData.domainOptions.FindByc_DomainNamec_AlternateName(domainName, domainAltName);
+            if (domainOptionRow != null) { managedDomainsData.domainOptions.Rows.Remove(domainOptionRow); }
 
             // If it was the last alternate name row of the domain name - remove it as well
             HostFileManagedDomains.domainOptionsRow[] filterResults;
